@@ -1,0 +1,7 @@
+namespace XFramework {
+    /// <summary>
+    /// X storage data.
+    /// </summary>
+    public class XStorageData {
+    }
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+[RequireComponent(typeof(Text))]
+public class XI18NLabel : UnityEngine.MonoBehaviour {
+
+    public string m_key;
+
+    /// <summary>
+    /// Fills the text at start and again whenever an "OnChangeLanguage" event is sent.
+    /// </summary>
+    private void Start()
+    {
+        // The argument is unused, so null is passed.
+        OnChangeLanguage(null);
+        XGame.Controller.RegisterEvent("OnChangeLanguage", OnChangeLanguage);
+    }
+
+    private void OnChangeLanguage(XFramework.XEventParams args)
+    {
+        string text = XGameFacade.Instance.GetManager<XFramework.XIl8NManager>().GetValueByKey(m_key);
+        this.GetComponent<Text>().text = text;
+    }
+
+}
