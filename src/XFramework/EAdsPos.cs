@@ -1,0 +1,9 @@
+namespace XFramework
+{
+    public enum EAdsPos
+    {
+        Top,
+        Bottom,
+        Center
+    }
+}

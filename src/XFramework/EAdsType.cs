@@ -1,0 +1,8 @@
+namespace XFramework
+{
+    public enum EAdsType
+    {
+        Banner,
+        FullScreen
+    }
+}

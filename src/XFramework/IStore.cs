@@ -1,0 +1,9 @@
+namespace XFramework
+{
+    /// <summary>
+    /// A store plugin for XPluginSDK.
+    /// </summary>
+    public interface IStore
+    {
+    }
+}

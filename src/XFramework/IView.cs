@@ -1,0 +1,6 @@
+namespace XFramework
+{
+    public interface IView
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace XFramework
+{
+    /// <summary>
+    /// Marks the framework's own kinds of object: managers, commands and models.
+    /// </summary>
+    public interface XObject
+    {
+    }
+}
