@@ -7,13 +7,13 @@ public class XI18NLabel : UnityEngine.MonoBehaviour {
     public string m_key;
 
     /// <summary>
-    /// Fills the text at start and again whenever an "OnChangeLanguage" event is sent.
+    /// Fills the text at start and again whenever the language changes.
     /// </summary>
     private void Start()
     {
         // The argument is unused, so null is passed.
         OnChangeLanguage(null);
-        XGame.Controller.RegisterEvent("OnChangeLanguage", OnChangeLanguage);
+        XGame.Controller.RegisterEvent(XDefine.Event.LanguageChange, OnChangeLanguage);
     }
 
     private void OnChangeLanguage(XFramework.XEventParams args)

@@ -34,5 +34,6 @@ public class XStartGame : XView
 
 	public void OnMenuButtonClick()
 	{
+		XGameFacade.Instance.GetManager<XUIManager>().Push("LanguagePanel");
 	}
 }
