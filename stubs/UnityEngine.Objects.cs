@@ -335,6 +335,7 @@ namespace UnityEngine
     {
         internal bool m_awoken;
         internal bool m_started;
+        internal bool m_destroyed;
 
         /// <summary>
         /// Runs the routine at once up to its first yield; it then resumes from the frame loop.
@@ -567,7 +568,7 @@ namespace UnityEngine
 
             foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
             {
-                if (behaviour.m_awoken && !behaviour.m_started && behaviour.gameObject.activeInHierarchy)
+                if (behaviour.m_awoken && !behaviour.m_started && !behaviour.m_destroyed && behaviour.gameObject.activeInHierarchy)
                 {
                     behaviour.m_started = true;
                     Invoke(behaviour, "Start");
@@ -575,7 +576,7 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
             {
-                if (behaviour.m_started && behaviour.gameObject.activeInHierarchy)
+                if (behaviour.m_started && !behaviour.m_destroyed && behaviour.gameObject.activeInHierarchy)
                 {
                     Invoke(behaviour, "Update");
                 }
@@ -590,7 +591,7 @@ namespace UnityEngine
             s_labels.Clear();
             foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
             {
-                if (behaviour.m_started && behaviour.gameObject.activeInHierarchy)
+                if (behaviour.m_started && !behaviour.m_destroyed && behaviour.gameObject.activeInHierarchy)
                 {
                     Invoke(behaviour, "OnGUI");
                 }
@@ -636,6 +637,7 @@ namespace UnityEngine
             if (behaviour != null)
             {
                 behaviour.StopAllCoroutines();
+                behaviour.m_destroyed = true;
                 s_behaviours.Remove(behaviour);
             }
         }
