@@ -123,7 +123,7 @@ namespace Example
         /// <summary>
         /// The full-screen panel drawn last, which takes every click.
         /// </summary>
-        private GameObject TopPanel()
+        public GameObject TopPanel()
         {
             GameObject top = null;
             foreach (Transform panel in m_scene.m_canvas.transform)

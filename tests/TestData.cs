@@ -148,15 +148,7 @@ namespace Tests
 
         public static string TopPanel()
         {
-            string top = null;
-            foreach (Transform panel in Host.m_scene.m_canvas.transform)
-            {
-                if (panel.gameObject.activeSelf)
-                {
-                    top = panel.name;
-                }
-            }
-            return top;
+            return Host.TopPanel().name;
         }
 
         /// <summary>
