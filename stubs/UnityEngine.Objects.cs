@@ -526,7 +526,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> s_routines = new List<Coroutine>();
         private static readonly List<Action> s_nextFrame = new List<Action>();
-        private static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> s_methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly List<string> s_labels = new List<string>();
 
         internal static double s_time;
@@ -727,7 +727,7 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour behaviour, string methodName, params object[] args)
         {
             Type type = behaviour.GetType();
-            string key = type.FullName + ":" + methodName + ":" + args.Length;
+            (Type, string, int) key = (type, methodName, args.Length);
             MethodInfo method;
             if (!s_methods.TryGetValue(key, out method))
             {
