@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's scene objects (UnityEngine.Object, GameObject, Component,
 // Transform, MonoBehaviour) and its player loop. Unity is not rebuilt: this holds only the members
-// the game's scripts call, with the behaviour they rely on (Awake, Start, Update, OnGUI, coroutines,
-// activation). The host drives it through EngineLoop.
+// the game's scripts call, with the behaviour they rely on (Awake, Start, Update, OnGUI, OnDestroy,
+// coroutines, activation). The host drives it through EngineLoop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ namespace UnityEngine
     public class Object
     {
         private string m_name = string.Empty;
+        internal bool m_destroyed;
 
         public virtual string name
         {
@@ -19,19 +20,27 @@ namespace UnityEngine
             set { m_name = value; }
         }
 
+        /// <summary>
+        /// As in Unity, a destroyed object counts as null.
+        /// </summary>
         public static implicit operator bool(Object obj)
         {
-            return !ReferenceEquals(obj, null);
+            return !IsGone(obj);
         }
 
         public static bool operator ==(Object a, Object b)
         {
-            return ReferenceEquals(a, b);
+            return ReferenceEquals(a, b) || (IsGone(a) && IsGone(b));
         }
 
         public static bool operator !=(Object a, Object b)
         {
-            return !ReferenceEquals(a, b);
+            return !(a == b);
+        }
+
+        private static bool IsGone(Object obj)
+        {
+            return ReferenceEquals(obj, null) || obj.m_destroyed;
         }
 
         public override bool Equals(object other)
@@ -95,7 +104,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Removes a component from its object, or takes a whole object out of the scene.
+        /// Removes a component from its object, or takes a whole object with its children out of
+        /// the scene. Each behaviour that was awoken gets OnDestroy.
         /// </summary>
         public static void Destroy(Object obj)
         {
@@ -112,10 +122,20 @@ namespace UnityEngine
                 gameObject.SetActive(false);
                 gameObject.transform.SetParent(null, true);
                 GameObject.s_objects.Remove(gameObject);
-                foreach (Component item in gameObject.GetComponentsInChildren<Component>())
-                {
-                    EngineLoop.Forget(item);
-                }
+                Forget(gameObject);
+            }
+        }
+
+        private static void Forget(GameObject gameObject)
+        {
+            foreach (Component item in gameObject.m_components)
+            {
+                EngineLoop.Forget(item);
+            }
+            gameObject.m_destroyed = true;
+            foreach (Transform child in gameObject.transform)
+            {
+                Forget(child.gameObject);
             }
         }
     }
@@ -335,7 +355,6 @@ namespace UnityEngine
     {
         internal bool m_awoken;
         internal bool m_started;
-        internal bool m_destroyed;
 
         /// <summary>
         /// Runs the routine at once up to its first yield; it then resumes from the frame loop.
@@ -351,6 +370,11 @@ namespace UnityEngine
             EngineLoop.s_routines.Add(coroutine);
             EngineLoop.Step(coroutine);
             return coroutine;
+        }
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            EngineLoop.Stop(routine);
         }
 
         public void StopAllCoroutines()
@@ -634,12 +658,16 @@ namespace UnityEngine
         internal static void Forget(Component component)
         {
             MonoBehaviour behaviour = component as MonoBehaviour;
-            if (behaviour != null)
+            if (behaviour != null && !behaviour.m_destroyed)
             {
                 behaviour.StopAllCoroutines();
-                behaviour.m_destroyed = true;
+                if (behaviour.m_awoken)
+                {
+                    Invoke(behaviour, "OnDestroy");
+                }
                 s_behaviours.Remove(behaviour);
             }
+            component.m_destroyed = true;
         }
 
         private static void Awake(MonoBehaviour behaviour)

@@ -40,10 +40,10 @@ namespace Tests
 
             parent.transform.position = new Vector3(5, 5, 0);
             EngineLoop.Frame(0.1f);
-            Object.Destroy(parent);
 
             Assert.Equal(new Vector3(10, 20, 0), still.transform.position);
             Assert.Equal(new Vector3(5, 15, 0), still.transform.localPosition);
+            Object.Destroy(parent);
         }
 
         [Fact]
