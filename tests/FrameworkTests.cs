@@ -211,6 +211,24 @@ namespace Tests
             Assert.True(manager.IsOpen("TestViewB"));
             Assert.False(manager.IsOpen("TestViewA"));
             Assert.Contains("Get View Failed", TestData.Console(() => Assert.Null(manager.GetView("NoSuchView"))));
+
+            // Entered again before its exit delay has passed, a view stays shown.
+            views[1].GetComponent<RecordingView>().m_exitDelta = 1f;
+            manager.Pop();
+            manager.Push("TestViewB");
+            Game.Host.Run(2f);
+            Assert.True(views[1].activeSelf);
+
+            // The same view of a scene loaded again takes the place of the destroyed one.
+            UnityEngine.Object.Destroy(root);
+            root = new GameObject("UITestRoot");
+            GameObject reloaded = new GameObject("TestViewB");
+            reloaded.transform.SetParent(root.transform, false);
+            reloaded.SetActive(false);
+            reloaded.AddComponent<RecordingView>();
+            Assert.DoesNotContain("has exist", TestData.Console(() => XUIInfo.RegisterInfo(reloaded)));
+            manager.Push("TestViewB");
+            Assert.True(reloaded.activeSelf);
             UnityEngine.Object.Destroy(root);
         }
 
@@ -343,6 +361,7 @@ namespace Tests
                 Assert.DoesNotContain("hidden", output);
                 Assert.Contains("[error] <ERROR>-(", output);
                 Assert.EndsWith(":shown 2" + Environment.NewLine, output);
+                Assert.EndsWith(":{\"score\":1" + Environment.NewLine, TestData.Console(() => XLog.Error("{\"score\":1")));
             }
             finally
             {

@@ -47,8 +47,6 @@ namespace XFramework
 
         public static void Debug( Object context, string message)
         {
-            // Even with no values the message is still used as a format string, so an unpaired
-            // brace in it makes Unity's formatting throw.
             LogImpl(context, LogType.Debug, message);
         }
 
@@ -151,6 +149,12 @@ namespace XFramework
                 return;
             }
 
+            // A message without values is no format string: its braces are doubled so that
+            // formatting prints them as they are.
+            if (values.Length == 0)
+            {
+                message = message.Replace("{", "{{").Replace("}", "}}");
+            }
             // The stamp holds only digits and colons, so it adds no braces to the format string.
             message = AddTimeStamp(message);
             switch (logType)

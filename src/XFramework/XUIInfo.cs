@@ -5,7 +5,7 @@ namespace XFramework
 {
     /// <summary>
     /// Registry of view names, static and shared by all callers. The first registration of a name
-    /// wins.
+    /// wins while its object lives.
     /// </summary>
     public class XUIInfo
     {
@@ -60,14 +60,16 @@ namespace XFramework
         /// <param name="ui">Ui.</param>
         public static void RegisterInfo(GameObject ui){
             XUIInfo info = new XUIInfo(ui);
-            // A duplicate name logs an error and keeps the first entry.
-            if (m_infoMap.ContainsKey(info.Name))
+            XUIInfo old = m_infoMap.TryGet(info.Name);
+            // A duplicate name logs an error and keeps the first entry, unless that entry is a scene
+            // object destroyed with its scene; the same view of the scene's next load replaces it.
+            if (old != null && (old.Path != null || old.UIObject != null))
             {
                 XLog.Error("Register UIInfo Error. Because the {0} name has exist.", info.Name);
             }
             else
             {
-                m_infoMap.Add(info.Name, info);
+                m_infoMap[info.Name] = info;
             }
         }
 

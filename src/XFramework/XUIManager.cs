@@ -116,15 +116,16 @@ namespace XFramework
         }
 
         /// <summary>
-        /// Views are created once and cached by name. Later calls return the cached XView.
+        /// Views are created once and cached by name. Later calls return the cached XView, until it
+        /// is destroyed with its scene.
         /// </summary>
         public XView GetView(XUIInfo uiPath)
         {
             string name = uiPath.Name;
 
-            if (!m_viewMap.ContainsKey(name))
+            if (!m_viewMap.ContainsKey(name) || m_viewMap[name] == null)
             {
-                if (uiPath.UIObject.IsNull())
+                if (uiPath.UIObject == null)
                 {
                     uiPath.Load();
                 }
@@ -147,7 +148,7 @@ namespace XFramework
                 XView view = obj.GetComponent<XView>();
                 if (view)
                 {
-                    m_viewMap.Add(name, view);
+                    m_viewMap[name] = view;
                 }
                 else
                 {

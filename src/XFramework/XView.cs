@@ -13,6 +13,8 @@ namespace XFramework
 
         protected bool m_isInit;
 
+        private Coroutine m_closeCoroutine;
+
         protected XView(){
             
         }
@@ -45,6 +47,11 @@ namespace XFramework
                 Init();
             }
 
+            // A close still pending from an exit would hide the view again.
+            if (m_closeCoroutine != null)
+            {
+                StopCoroutine(m_closeCoroutine);
+            }
             gameObject.SetActive(true);
         }
 
@@ -53,7 +60,7 @@ namespace XFramework
             // StopAllCoroutines cancels a pending close, along with any other coroutine on this
             // view.
             StopAllCoroutines();
-            StartCoroutine(CrontabClose());
+            m_closeCoroutine = StartCoroutine(CrontabClose());
         }
 
         /// <summary>
