@@ -155,8 +155,8 @@ public class XGameModel : XModel
 		for (int i = 0; i < 16; i++) {
 			m_bluckPoints [i] = 0;
 		}
-		// In intro mode the preview pair is not redrawn. The board is fixed, and scripted draws
-		// resume at the list's third entry.
+		// In intro mode the board is fixed and the preview pair is the list's first two entries, so
+		// scripted draws resume at its third entry.
 		if (!IsPushIntroPanel) {
 			m_bluckPrepPoints [0] = GetNextPoint ();
 			m_bluckPrepPoints [1] = GetNextPoint ();
@@ -167,8 +167,8 @@ public class XGameModel : XModel
 			TransformCount = 1;
 			ReplaceCount = 1;
 			m_prepIndex = 2;
-			m_bluckPoints [0] = 1;
-			m_bluckPoints [1] = 1;
+			m_bluckPrepPoints [0] = 1;
+			m_bluckPrepPoints [1] = 1;
 		}
 	}
 

@@ -160,6 +160,23 @@ public class XPlayGame : XFramework.XView {
         }
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XController controller = XGameFacade.Instance.Controller;
+        controller.RemoveEvent(XDefine.Event.ClickPiece, OnClickPiece);
+        controller.RemoveEvent(XDefine.Event.RePlayGame, OnRePlayGame);
+        controller.RemoveEvent(XDefine.Event.ShakePieces, ShakePieces);
+        controller.RemoveEvent(XDefine.Event.StopShakePieces, StopShake);
+        controller.RemoveEvent(XDefine.Event.LanguageChange, LanaugeChangeHandler);
+        controller.RemoveEvent(XDefine.Event.OnReturnGameStatus, OnReturnGameStatus);
+        controller.RemoveEvent("OnSevenAnimationFinish", OnAnimatinFinish);
+        controller.RemoveEvent("TipPieceMoveEnd", TipAnimationEnd);
+        controller.RemoveEvent("IntroClick", OnIntroClick);
+        controller.RemoveEvent("IntroClickPiece", OnIntroClickPiece);
+        controller.RemoveEvent("AppPause", OnAppPause);
+    }
+
     public override void OnEnter(XContext context)
     {
         base.OnEnter(context);
@@ -259,12 +276,12 @@ public class XPlayGame : XFramework.XView {
         scoreText.text = "0";
         //最高分
         highestText.text = Model.MaxHistoryScore.ToString();
+        //重置点数
+        Model.ResetBluckPoints();
         foreach (XUIPiece piece in this.m_pieces)
         {
             piece.UpdatePiece();
         }
-        //重置点数
-        Model.ResetBluckPoints();
         //重置数据
         XGameFacade.Instance.Controller.GetModel<XDataModel>().ResetMapData();
         //重置进度条
@@ -617,7 +634,7 @@ public class XPlayGame : XFramework.XView {
         {
             Animation anim = piece.GetComponent<Animation>();
             anim.Stop();
-            Quaternion origin = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            Quaternion origin = Quaternion.identity;
             piece.transform.rotation = origin;
         }
     }

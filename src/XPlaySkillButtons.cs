@@ -89,6 +89,16 @@ public class XPlaySkillButtons : MonoBehaviour
         m_isReplaceClick = false;
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XController controller = XGameFacade.Instance.Controller;
+        controller.RemoveEvent(XDefine.Event.CheckSkillButtons, CheckSkillButtons);
+        controller.RemoveEvent(XDefine.Event.ResetSkillButtons, ResetSkillButtons);
+        controller.RemoveEvent("AnimationMove", AnimationMove);
+        controller.RemoveEvent("IntroButtonClick", OnIntroButtonClick);
+    }
+
     // 技能按钮按下
     public void OnShaterredButtonClick()
     {
@@ -345,20 +355,24 @@ public class XPlaySkillButtons : MonoBehaviour
         }
         yield return new WaitForSeconds(0.5f);
 
-        // With more than one skill unlocked, all three images move but only the replace image
-        // carries the completion callback, so ButtonAnimationEnd runs once. With one skill, that
-        // skill's own image carries the callback.
+        // With more than one skill unlocked, the images move but only the last one, replace or else
+        // transform, carries the completion callback, so ButtonAnimationEnd runs once; a hidden
+        // image's tween never runs. With one skill, that skill's own image carries the callback.
         if (m_list.Count > 1)
         {
+            bool withReplace = m_list.Contains(3);
             //移动动画
             iTween.MoveTo(m_shatterImage.gameObject, m_shatterButton.transform.position, 1f);
-            iTween.MoveTo(m_transformImage.gameObject, m_transformButton.transform.position, 1f);
+            if (withReplace)
+            {
+                iTween.MoveTo(m_transformImage.gameObject, m_transformButton.transform.position, 1f);
+            }
             Hashtable hash3 = new Hashtable();
-            hash3.Add("position", m_replaceButton.transform.position);
+            hash3.Add("position", (withReplace ? m_replaceButton : m_transformButton).transform.position);
             hash3.Add("oncomplete", "ButtonAnimationEnd");
             hash3.Add("oncompletetarget", this.gameObject);
             hash3.Add("time", 1f);
-            iTween.MoveTo(m_replaceImage, hash3);
+            iTween.MoveTo(withReplace ? m_replaceImage : m_transformImage, hash3);
         }
         else
         {

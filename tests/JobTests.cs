@@ -96,6 +96,18 @@ namespace Tests
             Assert.True(Game.ButtonOn("ShatterButton"));
             Assert.True(Game.ButtonOn("TransformButton"));
             Assert.True(Game.ButtonOn("ReplaceButton"));
+            Assert.Null(GameObject.Find("OrbMask"));
+
+            // With a replace use left, only shatter and transform are unlocked, and the animation
+            // still ends.
+            Game.Play();
+            Game.SetBoard(6, 6);
+            Model.UpdatePrepBluckPoints(6, 1);
+            Model.UpdateReplaceCount(1);
+            Game.Do("tap 4");
+            Assert.Equal(new int[] { 1, 1, 1 }, new int[] { Model.ShatteredCount, Model.TransformCount, Model.ReplaceCount });
+            Assert.Null(GameObject.Find("OrbMask"));
+            Assert.NotNull(GameObject.Find("Orb"));
         }
 
         [Fact]

@@ -156,7 +156,7 @@ namespace Tests
 
             model.IsPushIntroPanel = true;
             model.ResetBluckPoints();
-            Assert.Equal(new int[] { 1, 1, 4 }, new int[] { model.GetPoint(0), model.GetPoint(1), model.GetPoint(11) });
+            Assert.Equal(new int[] { 1, 0, 4, 1, 1 }, new int[] { model.GetPoint(0), model.GetPoint(1), model.GetPoint(11), model.GetPrepPoint(0), model.GetPrepPoint(1) });
             model.GeneratePrepPoint();
             model.GeneratePrepPoint();
             Assert.Equal(2, model.GetPrepPoint(0));
