@@ -12,12 +12,12 @@ public class XAdMob : IAds
 {
     #region Fields
     /// <summary>
-    /// Holds the banner from the latest Show; each Show call replaces it with a newly created
-    /// banner.
+    /// Holds the banner from the latest Show; each Show call destroys it and replaces it with a
+    /// newly created banner.
     /// </summary>
     private BannerView m_bannerView;
     /// <summary>
-    /// Holds the interstitial from the latest Show; each Show call replaces it.
+    /// Holds the interstitial from the latest Show; each Show call destroys it and replaces it.
     /// </summary>
     private InterstitialAd m_interstitial;
     #endregion Fields
@@ -133,6 +133,10 @@ public class XAdMob : IAds
     #region Private Methods
     private void RequestBanner(EAdsPos adsPos)
     {
+        if (m_bannerView != null)
+        {
+            m_bannerView.Destroy();
+        }
         var bannerView = new BannerView(BannerAdId, AdSize.Banner, ConvertPosition(adsPos));            
         var adRequest = new AdRequest.Builder().Build();
         bannerView.LoadAd(adRequest);
@@ -141,6 +145,11 @@ public class XAdMob : IAds
 
     private void RequestInterstitial()
     {
+        if (m_interstitial != null)
+        {
+            m_interstitial.OnAdLoaded -= OnHandleInterstitialAdLoaded;
+            m_interstitial.Destroy();
+        }
         var interstitial = new InterstitialAd(InterstitialAdId);
         // The interstitial is shown from the loaded handler, so it appears only after loading
         // ends. Subscribing before LoadAd keeps the load event from being missed.

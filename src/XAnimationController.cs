@@ -17,6 +17,14 @@ public class XAnimationController : MonoBehaviour
         controller.RegisterEvent(XDefine.Event.TransformAnimation, TransformPiece);
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        var controller = XGameFacade.Instance.Controller;
+        controller.RemoveEvent(XDefine.Event.ParticleAnimation, ParticlePlay);
+        controller.RemoveEvent(XDefine.Event.TransformAnimation, TransformPiece);
+    }
+
     private void ParticlePlay(XEventParams param)
     {
         XUIPiece piece = param.GetArgv<XUIPiece>(0);

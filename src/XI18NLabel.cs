@@ -16,6 +16,12 @@ public class XI18NLabel : UnityEngine.MonoBehaviour {
         XGame.Controller.RegisterEvent(XDefine.Event.LanguageChange, OnChangeLanguage);
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XGame.Controller.RemoveEvent(XDefine.Event.LanguageChange, OnChangeLanguage);
+    }
+
     private void OnChangeLanguage(XFramework.XEventParams args)
     {
         string text = XGameFacade.Instance.GetManager<XFramework.XIl8NManager>().GetValueByKey(m_key);

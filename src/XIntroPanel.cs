@@ -63,6 +63,12 @@ public class XIntroPanel : XView
         XGame.Controller.RegisterEvent("FinishMoveAnimation", OnFinishMoveAnimation);
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XGame.Controller.RemoveEvent("FinishMoveAnimation", OnFinishMoveAnimation);
+    }
+
     public override void OnEnter(XContext context)
     {
         base.OnEnter(context);

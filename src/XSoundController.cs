@@ -28,6 +28,15 @@ public class XSoundController : MonoBehaviour {
         controller.RegisterEvent("PlayEffect", OnPlayEffect);
     }
 
+    private void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XController controller = XGameFacade.Instance.Controller;
+        controller.RemoveEvent("PlayMusic", OnPlayMusic);
+        controller.RemoveEvent("StopMusic", OnStopMusic);
+        controller.RemoveEvent("PlayEffect", OnPlayEffect);
+    }
+
     private void OnPlayMusic(XEventParams args)
     {
         OnPlay(args);

@@ -49,6 +49,16 @@ public class XTipsAnimation : MonoBehaviour
         m_tip2.Score = Model.GetPrepPoint(1);
     }
 
+    void OnDestroy()
+    {
+        // The controller outlives the scene, so a destroyed component takes its handlers back.
+        XGame.Controller.RemoveEvent("ResetPrepPoints", ResetPrepPoints);
+        XGame.Controller.RemoveEvent("TransformBegin", TransformBegin);
+        XGame.Controller.RemoveEvent("OnStartMoveAnimaition", OnStartMoveAnimaition);
+        XGame.Controller.RemoveEvent(XDefine.Event.ReplaceAnimation, ReplaceAnimation);
+        XGame.Controller.RemoveEvent(XDefine.Event.TransformAnimationFinish, TransformFinish);
+    }
+
     /// <summary>
     /// Refreshes both preview tiles and their animation copies from the model's first two prep
     /// points.

@@ -65,11 +65,17 @@ namespace GoogleMobileAds.Api
         {
             Console.WriteLine("[ads] banner {0} at {1}: hide", m_adUnitId, m_position);
         }
+
+        public void Destroy()
+        {
+            Console.WriteLine("[ads] banner {0} at {1}: destroyed", m_adUnitId, m_position);
+        }
     }
 
     public class InterstitialAd
     {
         private readonly string m_adUnitId;
+        private bool m_destroyed;
 
         public InterstitialAd(string adUnitId)
         {
@@ -84,6 +90,10 @@ namespace GoogleMobileAds.Api
             Console.WriteLine("[ads] interstitial {0}: ad requested", m_adUnitId);
             EngineLoop.NextFrame(() =>
             {
+                if (m_destroyed)
+                {
+                    return;
+                }
                 Console.WriteLine("[ads] interstitial {0}: loaded", m_adUnitId);
                 if (OnAdLoaded != null)
                 {
@@ -95,6 +105,15 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             Console.WriteLine("[ads] interstitial {0}: show (stand-in: no ad is shown)", m_adUnitId);
+        }
+
+        /// <summary>
+        /// A destroyed interstitial finishes no load.
+        /// </summary>
+        public void Destroy()
+        {
+            m_destroyed = true;
+            Console.WriteLine("[ads] interstitial {0}: destroyed", m_adUnitId);
         }
     }
 }

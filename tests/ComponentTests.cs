@@ -1,6 +1,7 @@
 using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
+using XFramework;
 using Xunit;
 
 namespace Tests
@@ -106,6 +107,55 @@ namespace Tests
             Assert.Equal(-1f, clockwise.y, 4);
             Assert.True(new Vector2(1, 3).ContainsPoint(3));
             Assert.False(new Vector2(3, 1).ContainsPoint(2));
+        }
+
+        [Fact]
+        public void DestroyedComponentsStopListening()
+        {
+            Game.Play();
+            GameObject holder = new GameObject("Listeners");
+            Text label = new GameObject("ProbeLabel").AddComponent<Text>();
+            label.transform.SetParent(holder.transform, false);
+            label.gameObject.AddComponent<XI18NLabel>().m_key = "Welcome";
+            XUIPiece tip = new GameObject("ProbeTip").AddComponent<XUIPiece>();
+            tip.transform.SetParent(holder.transform, false);
+            tip.m_textScore = tip.gameObject.AddComponent<Text>();
+            AudioSource source = new GameObject("ProbeSound").AddComponent<AudioSource>();
+            source.transform.SetParent(holder.transform, false);
+            source.clip = new AudioClip { name = "probe" };
+            holder.AddComponent<XSoundController>();
+            XTipsAnimation tips = holder.AddComponent<XTipsAnimation>();
+            tips.m_tip1 = tips.m_tip2 = tips.m_tip1Animation = tips.m_tip2Animation = tips.m_tip2Scale = tip;
+            holder.AddComponent<XIntroPanel>();
+            EngineLoop.Frame(0.1f);
+            Object.Destroy(holder);
+            label.text = "kept";
+            tip.m_textScore.text = "kept";
+
+            string output = TestData.Console(() =>
+            {
+                XGame.Controller.SendEvent(XDefine.Event.LanguageChange);
+                XGame.Controller.SendEvent("PlayMusic", "probe");
+                XGame.Controller.SendEvent("ResetPrepPoints");
+                XGame.Controller.SendEvent("FinishMoveAnimation");
+            });
+
+            Assert.Equal("kept", label.text);
+            Assert.Equal("kept", tip.m_textScore.text);
+            Assert.DoesNotContain("[sound] probe", output);
+        }
+
+        [Fact]
+        public void ABannerShownAgainReplacesTheOldOne()
+        {
+            XAdMob ads = new XAdMob();
+            ads.SetAndroidBannerAdId("probe-banner");
+            string output = TestData.Console(() =>
+            {
+                ads.Show(EAdsType.Banner, EAdsPos.Top);
+                ads.Show(EAdsType.Banner, EAdsPos.Bottom);
+            });
+            Assert.Contains("[ads] banner probe-banner at Top: destroyed", output);
         }
     }
 }
