@@ -123,7 +123,7 @@ namespace XFramework
         {
             string name = uiPath.Name;
 
-            if (!m_viewMap.ContainsKey(name) || m_viewMap[name] == null)
+            if (m_viewMap.TryGet(name) == null)
             {
                 if (uiPath.UIObject == null)
                 {
