@@ -35,10 +35,10 @@ public class XGameFacade : XFacade
 		xad.SetAndroidBannerAdId ("YOUR_ANDROID_BANNER_AD_UNIT_ID");
 		xad.SetIOSInterstitialAdId ("YOUR_IOS_INTERSTITIAL_AD_UNIT_ID");
 		xad.SetAndroidInterstitialAdId ("YOUR_ANDROID_INTERSTITIAL_AD_UNIT_ID");
-		xSDK.Add((IAds)xad);
-		xSDK.Add((IAnalytics)new XFirebaseAnalytics());
-		xSDK.Add ((IAnalytics)new XTalkingDataAnalytics ("YOUR_TALKINGDATA_APP_ID", "GooglePlay"));
-		xSDK.Add ((IGameCenter)new XEditorGameCenter ());
+		xSDK.Add(xad);
+		xSDK.Add(new XFirebaseAnalytics());
+		xSDK.Add (new XTalkingDataAnalytics ("YOUR_TALKINGDATA_APP_ID", "GooglePlay"));
+		xSDK.Add (new XEditorGameCenter ());
 	}
 
     /// <summary>

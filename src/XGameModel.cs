@@ -50,11 +50,11 @@ public class XGameModel : XModel
 	public bool IsSoundCanPlay 
 	{ 
 		// A missing key counts as sound on.
-		get { return PlayerPrefs.GetInt ("key_sound", 1) == 1 ? true : false; }
+		get { return PlayerPrefs.GetInt ("key_sound", 1) == 1; }
 	}
 	public bool IsIntroOver
 	{
-		get { return PlayerPrefs.GetInt ("IntroOver", 0) == 1 ? true : false;}
+		get { return PlayerPrefs.GetInt ("IntroOver", 0) == 1;}
 		// The getter reads PlayerPrefs, not the field. The key is written only when going from not
 		// over to over, so it can never be cleared here.
 		private set{

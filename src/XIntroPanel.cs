@@ -258,7 +258,6 @@ public class XIntroPanel : XView
             }
             else
             {
-                int index = args.GetArgv<int>(0);
                 // Waits briefly before showing the next hint so the board can settle.
                 StartCoroutine(CrontabWait(m_tapIndexs[m_step]));
             }

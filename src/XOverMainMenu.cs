@@ -142,13 +142,12 @@ public class XOverMainMenu : XView
 
 	void ShowText()
 	{
-		Text text = m_audioText;
 		int volumn = PlayerPrefs.GetInt ("key_sound");
 		XIl8NManager il8n = XGameFacade.Instance.GetManager<XIl8NManager>();
 		if (volumn == 1) {
-			text.text = il8n.ValueByKey ("VolumeOpen");
+			m_audioText.text = il8n.ValueByKey ("VolumeOpen");
 		} else {
-			text.text = il8n.ValueByKey ("VolumeClose");
+			m_audioText.text = il8n.ValueByKey ("VolumeClose");
 		}
 	}
 }

@@ -634,8 +634,7 @@ public class XPlayGame : XFramework.XView {
         {
             Animation anim = piece.GetComponent<Animation>();
             anim.Stop();
-            Quaternion origin = Quaternion.identity;
-            piece.transform.rotation = origin;
+            piece.transform.rotation = Quaternion.identity;
         }
     }
 

@@ -497,8 +497,6 @@ public class XPlaySkillButtons : MonoBehaviour
     /// </summary>
     void CheckSkillButtons(XEventParams param)
     {
-        Image image = m_shatterButton.gameObject.GetComponent<Image>();
-
         // 碎片破碎
         if (Model.ShatteredCount > 0)
         {
@@ -560,8 +558,6 @@ public class XPlaySkillButtons : MonoBehaviour
         {
             text.text = string.Empty;
         }
-
-        image = m_backButton.gameObject.GetComponent<Image>();
 
         // 返回上一步
         XDataModel dataModel = XGameFacade.Instance.GetModel<XDataModel>();

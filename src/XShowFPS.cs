@@ -31,7 +31,7 @@ public class XShowFPS : MonoBehaviour {
 		// Averages over each window of real time, which ignores timeScale. For example, 31 frames
 		// in 0.52 s shows "59.62".
 		if (Time.realtimeSinceStartup > m_lastInterval + m_updateInterval) {
-			m_frameFps = ((float)m_frames / (Time.realtimeSinceStartup - m_lastInterval)).ToString ("f2");
+			m_frameFps = (m_frames / (Time.realtimeSinceStartup - m_lastInterval)).ToString ("f2");
 			m_frames = 0;
 			// The next window starts at this frame.
 			m_lastInterval = Time.realtimeSinceStartup;

@@ -7,8 +7,6 @@ public class XStartGame : XView
     public override void OnEnter(XContext context)
     {
 		base.OnEnter(context);
-
-		XIl8NManager il8n = XGameFacade.Instance.GetManager<XIl8NManager>();
     }
 
 	public void OnStartGame()

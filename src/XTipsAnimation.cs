@@ -193,7 +193,7 @@ public class XTipsAnimation : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
 
         iTween.MoveTo(m_bottomImage2.gameObject, m_tip2.transform.position, 1f);
-        iTween.ScaleTo(m_bottomImage2.gameObject.gameObject, scaleVect2, 1f);
+        iTween.ScaleTo(m_bottomImage2.gameObject, scaleVect2, 1f);
 
         // Only the second tile's rotation calls ReplaceAnimationFinish, because it finishes last.
         iTween.RotateTo(m_bottomImage2.gameObject, iTween.Hash("z", 1080, "time", 1f, "oncomplete", "ReplaceAnimationFinish", "oncompletetarget", this.gameObject));
@@ -217,9 +217,6 @@ public class XTipsAnimation : MonoBehaviour
     {
         m_tip1.SetActive(false);
         m_tip2.SetActive(false);
-        // 碎片位置
-        int transformIndex = args.GetArgv<int>(0);
-
         // 变身动画
         XUIPiece animationPiece = args.GetArgv<XUIPiece>(1);
 

@@ -64,7 +64,6 @@ public class XUIPiece : MonoBehaviour
 	public void UpdatePieceBy(int score, bool status)
 	{
 		gameObject.SetActive (status);
-        XGameModel model = XGameFacade.Instance.GetModel<XGameModel>();
         if (score == 0)
         {
 			m_textScore.text = string.Empty;
