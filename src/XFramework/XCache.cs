@@ -15,7 +15,7 @@ namespace XFramework
         /// Pairs a handed-out item with the time it was handed out.
         /// </summary>
         public T Data { get; set; }
-        public float TimeStemp { get; set; }
+        public float TimeStamp { get; set; }
     }
 
     /// <summary>
@@ -34,8 +34,8 @@ namespace XFramework
         /// inactive queue once older than m_timeDelta seconds, so callers must be done with it by
         /// then.
         /// </summary>
-        private Queue<XCacheData<T>> m_activeQuene;
-        private Queue<T> m_inactiveQuene;
+        private Queue<XCacheData<T>> m_activeQueue;
+        private Queue<T> m_inactiveQueue;
 
         private float m_timeDelta;
 
@@ -47,8 +47,8 @@ namespace XFramework
         {
             m_clone = clone;
             m_timeDelta = timeDelta;
-            m_activeQuene = new Queue<XCacheData<T>>();
-            m_inactiveQuene = new Queue<T>();
+            m_activeQueue = new Queue<XCacheData<T>>();
+            m_inactiveQueue = new Queue<T>();
         }
 
         /// <summary>
@@ -57,8 +57,8 @@ namespace XFramework
         public void OnDestroy()
         {
             m_clone = null;
-            m_activeQuene = null;
-            m_inactiveQuene = null;
+            m_activeQueue = null;
+            m_inactiveQueue = null;
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace XFramework
         public T GetItem()
         {
             // 情况1: 无可缓存 Item,克隆一个新的 Item 返回
-            if ( m_inactiveQuene.Count == 0 )
+            if ( m_inactiveQueue.Count == 0 )
             {
                 // Nothing here destroys cloned objects, so the pool only grows.
                 GameObject go = m_clone();
@@ -78,7 +78,7 @@ namespace XFramework
             }
 
             // 情况2: 存在缓存 Item, 取出 Item 返回
-            T goLast = m_inactiveQuene.Dequeue();
+            T goLast = m_inactiveQueue.Dequeue();
             AddActiveItem(goLast);
             return goLast;
         }
@@ -93,8 +93,8 @@ namespace XFramework
             data.Data = args;
             // realtimeSinceStartup ignores Time.timeScale, so items expire on real time even while
             // the game is paused.
-            data.TimeStemp = Time.realtimeSinceStartup;
-            m_activeQuene.Enqueue(data);
+            data.TimeStamp = Time.realtimeSinceStartup;
+            m_activeQueue.Enqueue(data);
         }
 
         /// <summary>
@@ -103,15 +103,15 @@ namespace XFramework
         public void OnUpdate()
         {
             // 由于活跃队列都是按照缓存先后排序好的,因此只需要比较队列头即可判断时间是否失效
-            while( m_activeQuene.Count > 0 )
+            while( m_activeQueue.Count > 0 )
             {
                 // 获取队列头的时间实际戳
-                XCacheData<T> data = m_activeQuene.Peek();
+                XCacheData<T> data = m_activeQueue.Peek();
                 // Strictly greater: with m_timeDelta 2, an item taken at 10.0 returns at the first
                 // update after 12.0.
-                if( Time.realtimeSinceStartup - data.TimeStemp > m_timeDelta )
+                if( Time.realtimeSinceStartup - data.TimeStamp > m_timeDelta )
                 {
-                    m_inactiveQuene.Enqueue(m_activeQuene.Dequeue().Data);
+                    m_inactiveQueue.Enqueue(m_activeQueue.Dequeue().Data);
                 }
                 else
                 {
