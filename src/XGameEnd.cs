@@ -43,7 +43,7 @@ public class XGameEnd : XView
 
         // Runs last so the board and scores above are built from the finished game's data before
         // it is cleared.
-        Model.ResetBluckPoints();
+        Model.ResetBlockPoints();
         XGameFacade.Instance.Controller.GetModel<XDataModel>().ResetMapData();
     }
 

@@ -11,9 +11,9 @@ using System.Linq;
 public class XGameModel : XModel
 {
 	// 布局面板中的棋子
-	private Color[] m_bluckColors;
-	private int[] m_bluckPoints;
-	private int[] m_bluckPrepPoints;
+	private Color[] m_blockColors;
+	private int[] m_blockPoints;
+	private int[] m_blockPrepPoints;
 	private int m_prepIndex;
 	private IList<int> m_prepList;
 	bool m_isIntroOver;
@@ -25,7 +25,7 @@ public class XGameModel : XModel
 	/// </summary>
 	public XGameModel()
 	{
-		m_bluckPrepPoints = new int[]{0, 0};
+		m_blockPrepPoints = new int[]{0, 0};
 		List<int> prepList = new List<int> ();
 		prepList.Add (1);
 		prepList.Add (1);
@@ -76,18 +76,18 @@ public class XGameModel : XModel
 
 	public override void Init()
 	{
-		m_bluckColors = new Color[10];
-		m_bluckColors[0] = new Color(169f / 255f, 212f / 255f, 231f / 255f);
-		m_bluckColors[1] = new Color(170f / 255f, 214f / 255f, 135f / 255f);
-		m_bluckColors[2] = new Color(112f / 255f, 163f / 255f, 220f / 255f);
-		m_bluckColors[3] = new Color(240f / 255f, 130f / 255f, 117f / 255f);
-		m_bluckColors[4] = new Color(249f / 255f, 200f / 255f, 131f / 255f);
-		m_bluckColors[5] = new Color(185f / 255f, 135f / 255f, 224f / 255f);
-		m_bluckColors[6] = new Color(255f / 255f, 192f / 255f, 1f / 255f);
-		m_bluckColors[7] = new Color(90f / 255f, 133f / 255f, 186f / 255f);
-		m_bluckColors[8] = new Color(106f / 255f, 184f / 255f, 162f / 255f);
-		m_bluckColors[9] = new Color(220f / 255f, 102f / 255f, 134f / 255f);
-		m_bluckPoints = new int[16];
+		m_blockColors = new Color[10];
+		m_blockColors[0] = new Color(169f / 255f, 212f / 255f, 231f / 255f);
+		m_blockColors[1] = new Color(170f / 255f, 214f / 255f, 135f / 255f);
+		m_blockColors[2] = new Color(112f / 255f, 163f / 255f, 220f / 255f);
+		m_blockColors[3] = new Color(240f / 255f, 130f / 255f, 117f / 255f);
+		m_blockColors[4] = new Color(249f / 255f, 200f / 255f, 131f / 255f);
+		m_blockColors[5] = new Color(185f / 255f, 135f / 255f, 224f / 255f);
+		m_blockColors[6] = new Color(255f / 255f, 192f / 255f, 1f / 255f);
+		m_blockColors[7] = new Color(90f / 255f, 133f / 255f, 186f / 255f);
+		m_blockColors[8] = new Color(106f / 255f, 184f / 255f, 162f / 255f);
+		m_blockColors[9] = new Color(220f / 255f, 102f / 255f, 134f / 255f);
+		m_blockPoints = new int[16];
 		MaxHistoryScore = PlayerPrefs.GetInt ("max_histor_score", 0);
 		MaxScore = PlayerPrefs.GetInt ("max_score", 0);
 		// On first launch, sound is stored as on.
@@ -98,8 +98,8 @@ public class XGameModel : XModel
 		}
 		// MaxPoint 2 makes the first random previews either 1 or 2.
 		MaxPoint = 2;
-		m_bluckPrepPoints [0] = GetNextPoint ();
-		m_bluckPrepPoints [1] = GetNextPoint ();
+		m_blockPrepPoints [0] = GetNextPoint ();
+		m_blockPrepPoints [1] = GetNextPoint ();
 	}
 
 	public void UpdateIntroOver(bool status)
@@ -127,7 +127,7 @@ public class XGameModel : XModel
 		}
 		// Colours repeat every 10 values; point 11 uses the same colour as point 1. Points are
 		// expected to be 1 or more.
-		return m_bluckColors[(point - 1) % 10];
+		return m_blockColors[(point - 1) % 10];
 	}
 
 	/// <summary>
@@ -138,13 +138,13 @@ public class XGameModel : XModel
 	public int GetPoint(int id)
 	{
 		this.Assert (id >= 0 && id < 16, "GetPoint Error");
-		return m_bluckPoints [id];
+		return m_blockPoints [id];
 	}
 
 	/// <summary>
 	/// 重置所有棋子的分数
 	/// </summary>
-	public void ResetBluckPoints()
+	public void ResetBlockPoints()
 	{
 		MaxPoint = 2;
 		MaxScore = 0;
@@ -153,22 +153,22 @@ public class XGameModel : XModel
 		ReplaceCount = 0;
 		SevenMultiple = 0;
 		for (int i = 0; i < 16; i++) {
-			m_bluckPoints [i] = 0;
+			m_blockPoints [i] = 0;
 		}
 		// In intro mode the board is fixed and the preview pair is the list's first two entries, so
 		// scripted draws resume at its third entry.
 		if (!IsPushIntroPanel) {
-			m_bluckPrepPoints [0] = GetNextPoint ();
-			m_bluckPrepPoints [1] = GetNextPoint ();
+			m_blockPrepPoints [0] = GetNextPoint ();
+			m_blockPrepPoints [1] = GetNextPoint ();
 		} else {
-			m_bluckPoints[0] = 1;
-			m_bluckPoints[11] = 4;
+			m_blockPoints[0] = 1;
+			m_blockPoints[11] = 4;
 			ShatteredCount = 1;
 			TransformCount = 1;
 			ReplaceCount = 1;
 			m_prepIndex = 2;
-			m_bluckPrepPoints [0] = 1;
-			m_bluckPrepPoints [1] = 1;
+			m_blockPrepPoints [0] = 1;
+			m_blockPrepPoints [1] = 1;
 		}
 	}
 
@@ -180,8 +180,8 @@ public class XGameModel : XModel
 	private void SetPoint(int id, int value)
 	{
 		this.Assert (id >= 0 && id < 16, "SetPoint Error");
-		m_bluckPoints [id] = value;
-		// MaxPoint only ever rises here. Only ResetBluckPoints and UpdateMapItem lower it.
+		m_blockPoints [id] = value;
+		// MaxPoint only ever rises here. Only ResetBlockPoints and UpdateMapItem lower it.
 		MaxPoint = Mathf.Max (value, MaxPoint);
 	}
 
@@ -196,14 +196,14 @@ public class XGameModel : XModel
 		this.Assert (id >= 0 && id < 16, "AddPoint Error");
 		LastId = id;
 		int point = GetPrepPoint (0);
-		m_bluckPoints [id] = point;
+		m_blockPoints [id] = point;
 		MaxPoint = Mathf.Max (point, MaxPoint);
 	}
 
 	public void UpdatePoint(int id, int value)
 	{
 		this.Assert (id >= 0 && id < 16, "UpdatePoint Error");
-		m_bluckPoints [id] = value;
+		m_blockPoints [id] = value;
 		MaxPoint = Mathf.Max (value, MaxPoint);
 	}
 
@@ -261,7 +261,7 @@ public class XGameModel : XModel
 	public int GetPrepPoint(int index)
 	{
 		this.Assert (index >= 0 && index < 2, "GetPrepPoint Error");
-		return m_bluckPrepPoints [index];
+		return m_blockPrepPoints [index];
 	}
 
 	/// <summary>
@@ -270,20 +270,20 @@ public class XGameModel : XModel
 	public void GeneratePrepPoint()
 	{
 		// Shifts the queue: the second preview becomes the first, and a new second is drawn.
-		m_bluckPrepPoints [0] = m_bluckPrepPoints [1];
-		m_bluckPrepPoints [1] = GetNextPoint ();
+		m_blockPrepPoints [0] = m_blockPrepPoints [1];
+		m_blockPrepPoints [1] = GetNextPoint ();
 	}
 
-	public void UpdatePrepBluckPoints(int value1, int value2)
+	public void UpdatePrepBlockPoints(int value1, int value2)
 	{
-		m_bluckPrepPoints [0] = value1;
-		m_bluckPrepPoints [1] = value2;
+		m_blockPrepPoints [0] = value1;
+		m_blockPrepPoints [1] = value2;
 	}
 
-	public void ResetPresBluckPoints()
+	public void ResetPrepBlockPoints()
 	{
-		m_bluckPrepPoints [0] = GetNextPoint ();
-		m_bluckPrepPoints [1] = GetNextPoint ();
+		m_blockPrepPoints [0] = GetNextPoint ();
+		m_blockPrepPoints [1] = GetNextPoint ();
 	}
 
 	/// <summary>
@@ -374,7 +374,7 @@ public class XGameModel : XModel
 		return ids.Count;
 	}
 
-	public void MaxPointEquals()
+	public void UpdateSkillCounts()
 	{
 		// Reaching 7 sets each skill to exactly 1. Each later multiple of 7 grants one random
 		// skill, since Range(1, 4) gives 1 to 3.
@@ -419,7 +419,7 @@ public class XGameModel : XModel
 		// The game is over only when no cell is empty; possible merges are not checked.
 		bool isOver = true;
 		for (int i = 0; i < 16; i++) {
-			if (m_bluckPoints [i] == 0) {
+			if (m_blockPoints [i] == 0) {
 				isOver = false;
 			}
 		}
@@ -436,11 +436,11 @@ public class XGameModel : XModel
 		// only the board is emptied.
 		MaxPoint = 2;
 		if (mapItem.IsNull ()) {
-			for (int i = 0; i < m_bluckPoints.Length; i++) {
+			for (int i = 0; i < m_blockPoints.Length; i++) {
 				UpdatePoint (i, 0);
 			}
 		} else {
-			UpdatePrepBluckPoints (mapItem.PrepPoints [0], mapItem.PrepPoints [1]);
+			UpdatePrepBlockPoints (mapItem.PrepPoints [0], mapItem.PrepPoints [1]);
 			UpdateShatteredCount (mapItem.ShatteredCount);
 			UpdateTransformCount (mapItem.TransformCount);
 			UpdateReplaceCount (mapItem.ReplaceCount);

@@ -53,7 +53,7 @@ public class XOverMainMenu : XView
 	{
 		XDataModel model = XGameFacade.Instance.Controller.GetModel<XDataModel>();
 		model.ResetMapData();
-		Model.ResetBluckPoints ();
+		Model.ResetBlockPoints ();
 		if (Model.IsSoundCanPlay) {
 			XGame.Controller.SendEvent ("PlayMusic", "buttonClick");
 		}
@@ -142,9 +142,9 @@ public class XOverMainMenu : XView
 
 	void ShowText()
 	{
-		int volumn = PlayerPrefs.GetInt ("key_sound");
+		int volume = PlayerPrefs.GetInt ("key_sound");
 		XIl8NManager il8n = XGameFacade.Instance.GetManager<XIl8NManager>();
-		if (volumn == 1) {
+		if (volume == 1) {
 			m_audioText.text = il8n.ValueByKey ("VolumeOpen");
 		} else {
 			m_audioText.text = il8n.ValueByKey ("VolumeClose");

@@ -80,9 +80,9 @@ public class XPlayGame : XFramework.XView {
         controller.RegisterEvent(XDefine.Event.RePlayGame, OnRePlayGame);
         controller.RegisterEvent(XDefine.Event.ShakePieces, ShakePieces);
         controller.RegisterEvent(XDefine.Event.StopShakePieces, StopShake);
-        controller.RegisterEvent(XDefine.Event.LanguageChange, LanaugeChangeHandler);
+        controller.RegisterEvent(XDefine.Event.LanguageChange, LanguageChangeHandler);
         controller.RegisterEvent(XDefine.Event.OnReturnGameStatus, OnReturnGameStatus);
-        controller.RegisterEvent("OnSevenAnimationFinish", OnAnimatinFinish);
+        controller.RegisterEvent("OnSevenAnimationFinish", OnAnimationFinish);
         controller.RegisterEvent("TipPieceMoveEnd", TipAnimationEnd);
         controller.RegisterEvent("IntroClick", OnIntroClick);
         controller.RegisterEvent("IntroClickPiece", OnIntroClickPiece);
@@ -117,7 +117,7 @@ public class XPlayGame : XFramework.XView {
                 Model.MaxScore = System.Math.Max(Model.MaxScore, mapItem.Score);
                 Model.UpdateHistoryScore();
 				XGameFacade.Instance.GetManager<XPluginSDK>().AddGameCenterScore("Score",Model.MaxHistoryScore);
-                Model.ResetBluckPoints();
+                Model.ResetBlockPoints();
                 
                 //重置数据
                 XGameFacade.Instance.Controller.GetModel<XDataModel>().ResetMapData();
@@ -132,7 +132,7 @@ public class XPlayGame : XFramework.XView {
         if (Model.MaxHistoryScore < 500 && !Model.IsIntroOver)
         {
             Model.IsPushIntroPanel = true;
-            Model.ResetBluckPoints();
+            Model.ResetBlockPoints();
 
             //重置数据
             XGame.Controller.GetModel<XDataModel>().ResetMapData();
@@ -168,9 +168,9 @@ public class XPlayGame : XFramework.XView {
         controller.RemoveEvent(XDefine.Event.RePlayGame, OnRePlayGame);
         controller.RemoveEvent(XDefine.Event.ShakePieces, ShakePieces);
         controller.RemoveEvent(XDefine.Event.StopShakePieces, StopShake);
-        controller.RemoveEvent(XDefine.Event.LanguageChange, LanaugeChangeHandler);
+        controller.RemoveEvent(XDefine.Event.LanguageChange, LanguageChangeHandler);
         controller.RemoveEvent(XDefine.Event.OnReturnGameStatus, OnReturnGameStatus);
-        controller.RemoveEvent("OnSevenAnimationFinish", OnAnimatinFinish);
+        controller.RemoveEvent("OnSevenAnimationFinish", OnAnimationFinish);
         controller.RemoveEvent("TipPieceMoveEnd", TipAnimationEnd);
         controller.RemoveEvent("IntroClick", OnIntroClick);
         controller.RemoveEvent("IntroClickPiece", OnIntroClickPiece);
@@ -228,7 +228,7 @@ public class XPlayGame : XFramework.XView {
         }
         m_factor = 1;
         XUIManager uiMgr = XGameFacade.Instance.GetManager<XUIManager>();
-        // Raycasts stay off until IsFinishMoveAnimation finds no more merges, so no second tap can
+        // Raycasts stay off until CheckFinishMoveAnimation finds no more merges, so no second tap can
         // start during an animation.
         uiMgr.CloseRaycast();
         this.ScalePieces();
@@ -277,7 +277,7 @@ public class XPlayGame : XFramework.XView {
         //最高分
         highestText.text = Model.MaxHistoryScore.ToString();
         //重置点数
-        Model.ResetBluckPoints();
+        Model.ResetBlockPoints();
         foreach (XUIPiece piece in this.m_pieces)
         {
             piece.UpdatePiece();
@@ -436,14 +436,14 @@ public class XPlayGame : XFramework.XView {
                 image.transform.localScale = new Vector3(1, 1, 1);
             }
         }
-        this.IsFinishMoveAnimation();
+        this.CheckFinishMoveAnimation();
     }
 
     /// <summary>
     /// Runs after each merge step and calls itself again through MergePieceEnd until IsMergeOver;
     /// input stays blocked from OnImageClick until then.
     /// </summary>
-    private void IsFinishMoveAnimation()
+    private void CheckFinishMoveAnimation()
     {
         if (this.Model.IsMergeOver())
         {
@@ -534,7 +534,7 @@ public class XPlayGame : XFramework.XView {
             int lastTransformCount = Model.TransformCount;
             int lastReplaceCount = Model.ReplaceCount;
             //赋值新数量
-			Model.MaxPointEquals();
+			Model.UpdateSkillCounts();
 
             List<int> skillList = new List<int>();
 		    if (Model.ShatteredCount > lastShatteredCount) {
@@ -567,13 +567,13 @@ public class XPlayGame : XFramework.XView {
         XUIPiece lastObj = GetPieceByID(Model.LastId);
         controller.SendEvent(XDefine.Event.ParticleAnimation, lastObj, m_particle);
 
-		this.IsFinishMoveAnimation();
+		this.CheckFinishMoveAnimation();
     }
 
     /// <summary>
     /// 技能解锁动画停顿
     /// </summary>
-    private void OnAnimatinFinish(XEventParams args)
+    private void OnAnimationFinish(XEventParams args)
     {
         StartCoroutine(CrontabSliderReset());
     }
@@ -642,7 +642,7 @@ public class XPlayGame : XFramework.XView {
     /// 语言更改
     /// </summary>
     /// <param name="param"></param>
-    private void LanaugeChangeHandler(XEventParams param)
+    private void LanguageChangeHandler(XEventParams param)
     {
         XLog.Debug("语言改变");
     }

@@ -203,7 +203,7 @@ public class XPlaySkillButtons : MonoBehaviour
         // The count is reduced before CheckSkillButtons is sent, so the button is disabled as soon
         // as the count reaches zero.
         Model.ReduceReplaceCount();
-        Model.ResetPresBluckPoints();
+        Model.ResetPrepBlockPoints();
 
         // 广播起始方块顺移事件
         XController controller = XGameFacade.Instance.Controller;

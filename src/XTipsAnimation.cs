@@ -40,7 +40,7 @@ public class XTipsAnimation : MonoBehaviour
     void Start()
     {
         XGame.Controller.RegisterEvent("TransformBegin", TransformBegin);
-        XGame.Controller.RegisterEvent("OnStartMoveAnimaition", OnStartMoveAnimaition);
+        XGame.Controller.RegisterEvent("OnStartMoveAnimaition", OnStartMoveAnimation);
         XGame.Controller.RegisterEvent(XDefine.Event.ReplaceAnimation, ReplaceAnimation);
         XGame.Controller.RegisterEvent(XDefine.Event.TransformAnimationFinish, TransformFinish);
 
@@ -54,7 +54,7 @@ public class XTipsAnimation : MonoBehaviour
         // The controller outlives the scene, so a destroyed component takes its handlers back.
         XGame.Controller.RemoveEvent("ResetPrepPoints", ResetPrepPoints);
         XGame.Controller.RemoveEvent("TransformBegin", TransformBegin);
-        XGame.Controller.RemoveEvent("OnStartMoveAnimaition", OnStartMoveAnimaition);
+        XGame.Controller.RemoveEvent("OnStartMoveAnimaition", OnStartMoveAnimation);
         XGame.Controller.RemoveEvent(XDefine.Event.ReplaceAnimation, ReplaceAnimation);
         XGame.Controller.RemoveEvent(XDefine.Event.TransformAnimationFinish, TransformFinish);
     }
@@ -74,7 +74,7 @@ public class XTipsAnimation : MonoBehaviour
     }
 
     //碎片动画开始
-    void OnStartMoveAnimaition(XEventParams args)
+    void OnStartMoveAnimation(XEventParams args)
     {
         // The real tips are hidden while the animation copies, which show the current values, do
         // the moving.
@@ -231,7 +231,7 @@ public class XTipsAnimation : MonoBehaviour
     void TransformFinish(XEventParams param)
     {
         //变身
-        Model.UpdatePrepBluckPoints(m_tip1Animation.Score, m_tip2Animation.Score);
+        Model.UpdatePrepBlockPoints(m_tip1Animation.Score, m_tip2Animation.Score);
 
         m_tip1.UpdatePieceBy(Model.GetPrepPoint(0), true);
         m_tip2.UpdatePieceBy(Model.GetPrepPoint(1), true);

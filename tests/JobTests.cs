@@ -51,7 +51,7 @@ namespace Tests
         public void ATapPlacesTheFirstPreviewOnAnEmptyCellOnly()
         {
             Game.Play();
-            Model.UpdatePrepBluckPoints(3, 5);
+            Model.UpdatePrepBlockPoints(3, 5);
 
             Game.Do("tap 6");
             Assert.Equal("    .  .  .  .\n    .  .  3  .\n    .  .  .  .\n    .  .  .  .\n", Game.Board());
@@ -69,7 +69,7 @@ namespace Tests
         {
             Game.Play();
             Game.SetBoard(1, 2, 0, 0, 0, 0, 0, 0, 0, 0, 1, 0, 0, 0, 0, 8);
-            Model.UpdatePrepBluckPoints(1, 1);
+            Model.UpdatePrepBlockPoints(1, 1);
 
             string output = Game.Do("tap 5");
 
@@ -86,7 +86,7 @@ namespace Tests
         {
             Game.Play();
             Game.SetBoard(6, 6);
-            Model.UpdatePrepBluckPoints(6, 1);
+            Model.UpdatePrepBlockPoints(6, 1);
             Assert.False(Game.ButtonOn("ShatterButton"));
 
             Game.Do("tap 4");
@@ -102,7 +102,7 @@ namespace Tests
             // still ends.
             Game.Play();
             Game.SetBoard(6, 6);
-            Model.UpdatePrepBluckPoints(6, 1);
+            Model.UpdatePrepBlockPoints(6, 1);
             Model.UpdateReplaceCount(1);
             Game.Do("tap 4");
             Assert.Equal(new int[] { 1, 1, 1 }, new int[] { Model.ShatteredCount, Model.TransformCount, Model.ReplaceCount });
@@ -136,7 +136,7 @@ namespace Tests
         {
             Game.Play();
             Game.SetBoard(0, 0, 0, 0, 0, 0, 0, 0, 0, 5);
-            Model.UpdatePrepBluckPoints(2, 3);
+            Model.UpdatePrepBlockPoints(2, 3);
             Model.UpdateTransformCount(1);
             XGame.Controller.SendEvent(XDefine.Event.CheckSkillButtons);
 
@@ -154,7 +154,7 @@ namespace Tests
         public void ReplaceDrawsNewPreviewsAndSpendsAUse()
         {
             Game.Play();
-            Model.UpdatePrepBluckPoints(2, 3);
+            Model.UpdatePrepBlockPoints(2, 3);
             Model.UpdateReplaceCount(1);
             XGame.Controller.SendEvent(XDefine.Event.CheckSkillButtons);
 
@@ -174,7 +174,7 @@ namespace Tests
         public void BackRestoresThePreviousBoardThreeTimesAGame()
         {
             Game.Play();
-            Model.UpdatePrepBluckPoints(1, 2);
+            Model.UpdatePrepBlockPoints(1, 2);
             Game.Do("tap 0", "tap 15");
 
             Game.Do("back");
@@ -192,7 +192,7 @@ namespace Tests
             Game.Play();
             Game.SetBoard(1, 2, 3, 4, 5, 6, 1, 2, 3, 4, 5, 6, 1, 2, 3);
             Model.MaxScore = 123;
-            Model.UpdatePrepBluckPoints(9, 1);
+            Model.UpdatePrepBlockPoints(9, 1);
             return Game.Do("tap 15");
         }
 
@@ -278,7 +278,7 @@ namespace Tests
             GameObject.Find("LanguagePanel").GetComponent<XOverLanguage>().OnLanguageButtonClick(unknown);
             Object.Destroy(unknown.gameObject);
             Game.Host.Run(1f);
-            Assert.Equal(SystemLanguage.English, XGame.Il18Manager.Language);
+            Assert.Equal(SystemLanguage.English, XGame.Il8NManager.Language);
             Game.Do("start", "menu", "help");
             Assert.StartsWith("Tap an empty cell", Game.Text("HelpText"));
         }

@@ -24,7 +24,7 @@ namespace Tests
         private static XGameModel FullOfOnes()
         {
             XGameModel model = NewModel(1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);
-            model.UpdatePrepBluckPoints(1, 1);
+            model.UpdatePrepBlockPoints(1, 1);
             return model;
         }
 
@@ -46,7 +46,7 @@ namespace Tests
         public void TheAreaIsEveryNeighbourThenThePlacedCell()
         {
             XGameModel model = NewModel();
-            model.UpdatePrepBluckPoints(3, 1);
+            model.UpdatePrepBlockPoints(3, 1);
             model.AddPoint(15);
             Assert.Equal(new int[] { 14, 10, 11, 15 }, model.GetAreaIds());
 
@@ -58,7 +58,7 @@ namespace Tests
         public void MergingClearsTheEqualNeighboursAndRaisesThePlacedCell()
         {
             XGameModel model = NewModel(3, 3, 0, 0, 0, 0, 2);
-            model.UpdatePrepBluckPoints(3, 1);
+            model.UpdatePrepBlockPoints(3, 1);
             model.AddPoint(4);
 
             Assert.Equal(2, model.MergePoints());
@@ -72,14 +72,14 @@ namespace Tests
         public void SevenGivesOneOfEachSkillAndEachLaterMultipleOneMore()
         {
             XGameModel model = NewModel(7);
-            model.MaxPointEquals();
+            model.UpdateSkillCounts();
             Assert.Equal(new int[] { 1, 1, 1 }, new int[] { model.ShatteredCount, model.TransformCount, model.ReplaceCount });
 
             model.UpdatePoint(0, 8);
-            model.MaxPointEquals();
+            model.UpdateSkillCounts();
             Assert.Equal(3, model.ShatteredCount + model.TransformCount + model.ReplaceCount);
             model.UpdatePoint(0, 14);
-            model.MaxPointEquals();
+            model.UpdateSkillCounts();
             Assert.Equal(4, model.ShatteredCount + model.TransformCount + model.ReplaceCount);
         }
 
@@ -134,7 +134,7 @@ namespace Tests
             HashSet<int> draws = new HashSet<int>();
             for (int i = 0; i < 300; i++)
             {
-                model.ResetPresBluckPoints();
+                model.ResetPrepBlockPoints();
                 draws.Add(model.GetPrepPoint(0));
                 draws.Add(model.GetPrepPoint(1));
             }
@@ -155,7 +155,7 @@ namespace Tests
             Assert.True(high.Contains(7) && high.Contains(20));
 
             model.IsPushIntroPanel = true;
-            model.ResetBluckPoints();
+            model.ResetBlockPoints();
             Assert.Equal(new int[] { 1, 0, 4, 1, 1 }, new int[] { model.GetPoint(0), model.GetPoint(1), model.GetPoint(11), model.GetPrepPoint(0), model.GetPrepPoint(1) });
             model.GeneratePrepPoint();
             model.GeneratePrepPoint();
