@@ -28,18 +28,18 @@ public class XAnimationController : MonoBehaviour
     private void ParticlePlay(XEventParams param)
     {
         XUIPiece piece = param.GetArgv<XUIPiece>(0);
-        var livingItem = param.GetArgv<ParticleSystem>(1);
+        var particle = param.GetArgv<ParticleSystem>(1);
 
         // Converts the UI piece to a screen point and raycasts into the 3D scene so the particles
         // appear under it; nothing plays if the ray hits no collider within 100 units.
-        Vector3 posi1 = Camera.main.WorldToScreenPoint(piece.transform.position);
-        Ray ray = Camera.main.ScreenPointToRay(posi1);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(piece.transform.position);
+        Ray ray = Camera.main.ScreenPointToRay(screenPos);
         RaycastHit hit;
         if (Physics.Raycast(ray, out hit, 100f))
         {
-            livingItem.transform.position = hit.point;
+            particle.transform.position = hit.point;
             // Skips Play while running so repeated merges do not restart the effect.
-            if (!livingItem.isPlaying) { livingItem.Play(); }
+            if (!particle.isPlaying) { particle.Play(); }
         }
     }
 

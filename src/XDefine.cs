@@ -27,7 +27,7 @@ public static class XDefine
 		public static string ReplaceAnimationFinish = "Replace Animation Finish";
     }
 
-	public class Commonad
+	public class Command
 	{
 		
 	}

@@ -70,7 +70,7 @@ public static class XGame
     /// <summary>
     /// 多语言
     /// </summary>
-    public static XIl8NManager Il18Manager
+    public static XIl8NManager Il8NManager
     {
         get
         {

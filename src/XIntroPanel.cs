@@ -22,10 +22,10 @@ public class XIntroPanel : XView
     IList<Image> m_images;
 
     /// <summary>
-    /// m_tapIndexs drives the tutorial: a value of 0 or more is a piece index, -1 to -3 highlight
+    /// m_tapIndexes drives the tutorial: a value of 0 or more is a piece index, -1 to -3 highlight
     /// m_gameObject2 to m_gameObject4, and -4 runs a timed pause.
     /// </summary>
-    IList<int> m_tapIndexs;
+    IList<int> m_tapIndexes;
     IList<int> m_board;
     int m_step;
 
@@ -41,21 +41,21 @@ public class XIntroPanel : XView
     {
         // Fourteen steps; the step limits in BuildBoard and OnClick (12 and Count - 1) depend on
         // this order.
-        m_tapIndexs = new List<int>();
-        m_tapIndexs.Add(6);
-        m_tapIndexs.Add(9);
-        m_tapIndexs.Add(3);
-        m_tapIndexs.Add(2);
-        m_tapIndexs.Add(6);
-        m_tapIndexs.Add(-1);
-        m_tapIndexs.Add(0);
-        m_tapIndexs.Add(-3);
-        m_tapIndexs.Add(-4);
-        m_tapIndexs.Add(5);
-        m_tapIndexs.Add(9);
-        m_tapIndexs.Add(-2);
-        m_tapIndexs.Add(9);
-        m_tapIndexs.Add(5);
+        m_tapIndexes = new List<int>();
+        m_tapIndexes.Add(6);
+        m_tapIndexes.Add(9);
+        m_tapIndexes.Add(3);
+        m_tapIndexes.Add(2);
+        m_tapIndexes.Add(6);
+        m_tapIndexes.Add(-1);
+        m_tapIndexes.Add(0);
+        m_tapIndexes.Add(-3);
+        m_tapIndexes.Add(-4);
+        m_tapIndexes.Add(5);
+        m_tapIndexes.Add(9);
+        m_tapIndexes.Add(-2);
+        m_tapIndexes.Add(9);
+        m_tapIndexes.Add(5);
     }
 
     private void Start()
@@ -91,7 +91,7 @@ public class XIntroPanel : XView
         }
 
         m_step = 0;
-        BuildBoard(m_tapIndexs[m_step]);
+        BuildBoard(m_tapIndexes[m_step]);
     }
 
     private void BuildBoard(int index)
@@ -182,7 +182,7 @@ public class XIntroPanel : XView
             }
             else if (index == -4)
             {
-                StartCoroutine(CrontStop());
+                StartCoroutine(CrontabStop());
             }
         }
     }
@@ -190,13 +190,13 @@ public class XIntroPanel : XView
     public void OnClick()
     {
         // Taps after the last step are ignored.
-        if (m_step >= m_tapIndexs.Count)
+        if (m_step >= m_tapIndexes.Count)
         {
             return;
         }
 
         // m_step now refers to the next step; the checks below compare against that value.
-        int index = m_tapIndexs[m_step++];
+        int index = m_tapIndexes[m_step++];
 
         var manager = XGameFacade.Instance.GetManager<XUIManager>();
         // Input stays blocked until the move animation reports back in OnFinishMoveAnimation.
@@ -204,7 +204,7 @@ public class XIntroPanel : XView
 
         // A positive index on the second-to-last step is sent as a piece tap instead of a board
         // tap.
-        if (index > 0 && m_step != m_tapIndexs.Count - 1)
+        if (index > 0 && m_step != m_tapIndexes.Count - 1)
         {
             XGame.Controller.SendEvent("IntroClick", index);
         }
@@ -216,7 +216,7 @@ public class XIntroPanel : XView
         {
             XGame.Controller.SendEvent("IntroClickPiece", index);
         }
-        else if (m_step == (m_tapIndexs.Count - 1))
+        else if (m_step == (m_tapIndexes.Count - 1))
         {
             XGame.Controller.SendEvent("IntroClickPiece", index);
         }
@@ -232,7 +232,7 @@ public class XIntroPanel : XView
         manager.OpenRaycast();
 
         // All steps done: marks the intro finished, saves the board and shows the welcome banner.
-        if (m_step == m_tapIndexs.Count)
+        if (m_step == m_tapIndexes.Count)
         {
             Model.UpdateIntroOver(true);
             Model.IsPushIntroPanel = false;
@@ -243,7 +243,7 @@ public class XIntroPanel : XView
             XGame.PluginsSDK.LogEvent("IntroClose", new Dictionary<string, object>() { });
             StartCoroutine(CrontabWelcome());
         }
-        else if (m_step > m_tapIndexs.Count)
+        else if (m_step > m_tapIndexes.Count)
         {
             return;
         }
@@ -253,13 +253,13 @@ public class XIntroPanel : XView
             // built at once.
             if (args.GetArgv(0) == null)
             {
-                int index = m_tapIndexs[m_step];
+                int index = m_tapIndexes[m_step];
                 BuildBoard(index);
             }
             else
             {
                 // Waits briefly before showing the next hint so the board can settle.
-                StartCoroutine(CrontabWait(m_tapIndexs[m_step]));
+                StartCoroutine(CrontabWait(m_tapIndexes[m_step]));
             }
         }
     }
@@ -290,7 +290,7 @@ public class XIntroPanel : XView
     /// Pause step: blocks input, flashes m_gameObject1 for one second, then moves on to the step
     /// after the -4 entry.
     /// </summary>
-    IEnumerator CrontStop()
+    IEnumerator CrontabStop()
     {
         var manager = XGameFacade.Instance.GetManager<XUIManager>();
         manager.CloseRaycast();
@@ -311,7 +311,7 @@ public class XIntroPanel : XView
         animation.Stop();
         m_introBox.SetActive(false);
         // Advances m_step itself, since this step needs no tap.
-        BuildBoard(m_tapIndexs[++m_step]);
+        BuildBoard(m_tapIndexes[++m_step]);
 
         manager.OpenRaycast();
     }

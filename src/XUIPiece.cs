@@ -16,7 +16,7 @@ public class XUIPiece : MonoBehaviour
     /// index, so it draws later than the pieces before it.
     /// </summary>
     static int Index = 10;
-    public Vector3 OriginLoation { get { return m_originLocation; } set { m_originLocation = value; } }
+    public Vector3 OriginLocation { get { return m_originLocation; } set { m_originLocation = value; } }
     public int Score
     {
         // int.Parse throws on the empty text shown for 0, so read this only while the piece shows
@@ -37,7 +37,7 @@ public class XUIPiece : MonoBehaviour
         }
     }
 
-    public Color BackkgroundColor { set { m_imageBackgroud.color = value; } }
+    public Color BackgroundColor { set { m_imageBackgroud.color = value; } }
 
     public void UpdatePiece()
     {

@@ -176,7 +176,7 @@ namespace Tests
             }
             XGame.Controller.SendEvent(XDefine.Event.ResetSkillButtons);
             XGame.Controller.SendEvent(XDefine.Event.StopShakePieces);
-            XGame.Il18Manager.Language = SystemLanguage.English;
+            XGame.Il8NManager.Language = SystemLanguage.English;
             PlayerPrefs.SetInt("key_sound", 1);
             Do("menu", "restart");
         }
