@@ -32,7 +32,7 @@ public class XOverMainMenu : XView
 		// Starting at zero scale lets the tween below grow the content over the same 0.5 s the
 		// backdrop fade takes.
 		m_context.transform.localScale = Vector3.zero;
-		iTween.ScaleTo(m_context, iTween.Hash("scale", new Vector3(1,1,1), "time", 0.5f));
+		iTween.ScaleTo(m_context, iTween.Hash("scale", Vector3.one, "time", 0.5f));
 		StartCoroutine(CrontabColor(0.5f, true));
 	}
 
@@ -78,7 +78,7 @@ public class XOverMainMenu : XView
 		}
         XUIManager manager = XGame.Facade.GetManager<XUIManager>();
         manager.PopAndPush("HelpPanel");
-		iTween.ScaleTo (m_context, iTween.Hash ("scale", new Vector3 (0, 0, 0), "time", 0.5f, "oncomplete", "ScaleEnd", "oncompletetarget", gameObject));
+		iTween.ScaleTo (m_context, iTween.Hash ("scale", Vector3.zero, "time", 0.5f, "oncomplete", "ScaleEnd", "oncompletetarget", gameObject));
 		StartCoroutine (CrontabColor (0.5f, false));
     }
 
@@ -89,7 +89,7 @@ public class XOverMainMenu : XView
 		}
 		// The panel is popped in ScaleEnd only once the shrink tween completes, so the close
 		// animation stays visible.
-		iTween.ScaleTo(m_context, iTween.Hash("scale", new Vector3(0,0,0), "time", 0.5f, "oncomplete", "ScaleEnd", "oncompletetarget", gameObject));
+		iTween.ScaleTo(m_context, iTween.Hash("scale", Vector3.zero, "time", 0.5f, "oncomplete", "ScaleEnd", "oncompletetarget", gameObject));
 		StartCoroutine(CrontabColor(0.5f, false));
 	}
 

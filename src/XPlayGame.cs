@@ -433,7 +433,7 @@ public class XPlayGame : XFramework.XView {
             Animation anim = image.GetComponent<Animation>();
             if (anim.isPlaying) {
                 anim.Stop();
-                image.transform.localScale = new Vector3(1, 1, 1);
+                image.transform.localScale = Vector3.one;
             }
         }
         this.CheckFinishMoveAnimation();

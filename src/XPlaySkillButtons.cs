@@ -418,10 +418,10 @@ public class XPlaySkillButtons : MonoBehaviour
         // The orb returns to its stored position and grows from 0.1 to full size over 1 second,
         // ready for the next unlock.
         m_image.transform.localPosition = m_originImage;
-        m_image.transform.localScale = new Vector3(1, 1, 1);
+        m_image.transform.localScale = Vector3.one;
 
         m_image.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
-        iTween.ScaleTo(m_image.gameObject, new Vector3(1f, 1f, 1f), 1f);
+        iTween.ScaleTo(m_image.gameObject, Vector3.one, 1f);
 
         m_image.SetActive(true);
         //取消光球mask

@@ -146,7 +146,7 @@ public class XTipsAnimation : MonoBehaviour
         // slot.
         m_tip2Animation.SetActive(false);
         m_tip2Animation.transform.position = m_tip2.transform.position;
-        m_tip2Animation.transform.localScale = new Vector3(1f, 1f, 1f);
+        m_tip2Animation.transform.localScale = Vector3.one;
 
         m_tip2Scale.SetActive(false);
         m_tip2Scale.transform.localScale = Vector3.one;

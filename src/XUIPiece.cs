@@ -71,7 +71,7 @@ public class XUIPiece : MonoBehaviour
 			m_textScore.text = score.ToString ();
 		}
         this.gameObject.transform.position = m_originLocation;
-        this.gameObject.transform.localScale = new Vector3(1, 1, 1);
+        this.gameObject.transform.localScale = Vector3.one;
 	}
 
     /// <summary>
