@@ -228,8 +228,8 @@ public class XPlayGame : XFramework.XView {
         }
         m_factor = 1;
         XUIManager uiMgr = XGameFacade.Instance.GetManager<XUIManager>();
-        // Raycasts stay off until CheckFinishMoveAnimation finds no more merges, so no second tap can
-        // start during an animation.
+        // Raycasts stay off until CheckFinishMoveAnimation finds no more merges, so no second tap
+        // can start during an animation.
         uiMgr.CloseRaycast();
         this.ScalePieces();
 
