@@ -598,13 +598,7 @@ namespace UnityEngine
                     Invoke(behaviour, "Start");
                 }
             }
-            foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
-            {
-                if (behaviour.m_started && !behaviour.m_destroyed && behaviour.gameObject.activeInHierarchy)
-                {
-                    Invoke(behaviour, "Update");
-                }
-            }
+            SendToStarted("Update");
             foreach (Coroutine coroutine in s_routines.ToArray())
             {
                 if (!coroutine.m_stopped && coroutine.m_frame < s_frameCount && coroutine.m_due <= s_time)
@@ -613,11 +607,19 @@ namespace UnityEngine
                 }
             }
             s_labels.Clear();
+            SendToStarted("OnGUI");
+        }
+
+        /// <summary>
+        /// Calls the method on each started behaviour that is still live and active.
+        /// </summary>
+        private static void SendToStarted(string methodName)
+        {
             foreach (MonoBehaviour behaviour in s_behaviours.ToArray())
             {
                 if (behaviour.m_started && !behaviour.m_destroyed && behaviour.gameObject.activeInHierarchy)
                 {
-                    Invoke(behaviour, "OnGUI");
+                    Invoke(behaviour, methodName);
                 }
             }
         }
